@@ -10,11 +10,8 @@ using Dorlezo.Util;
 using Dorlezo.Heros;
 using Dorlezo.Util.Store;
 using Dorlezo.Code.Data;
-using Dorlezo.Dispatcher;
 using Dorlezo.Event;
-using Dorlezo.Ads;
 using Dorlezo.GameMath;
-using Dorlezo.Distrib;
 using Dorlezo.Balance;
 using Dorlezo.Util.Extensions;
 namespace Dorlezo.Heros {
