@@ -24,8 +24,8 @@ namespace Dorlezo.Balance
         }
 
         /// <summary>
-        /// Modifiers apply to numbers that convert to double (int, float); a Rational value only
-        /// ever has its base.
+        /// Modifiers work on numbers that convert to double (int, float); the game applies none
+        /// to a Rational value, which could not be read with one.
         /// </summary>
         public T Value
         {
