@@ -13,10 +13,12 @@ namespace Dorlezo.Tests
             Assert.Equal("-3/2", new Rational(6, -4).GetReduced().ToString());
             Assert.Equal("0/1", new Rational(0, 5).GetReduced().ToString());
             Assert.Equal("5/12", (new Rational(1, 4) + new Rational(1, 6)).ToString());
+            Assert.Equal("-1/6", (new Rational(1, -2) + new Rational(1, 3)).ToString());
             Assert.Equal("2/3", (new Rational(1, 0) + new Rational(2, 3)).ToString());
             Assert.Equal("2/3", (new Rational(1, 2) / new Rational(3, 4)).ToString());
             Assert.Equal("4/1", new Rational(3, new Rational(3, 4)).ToString());
             Assert.Equal(-3, new Rational(-7, 2).Round());
+            Assert.Equal(2 * 922337203685477L, new Rational(2 * 922337203685477L, 1).Round());
         }
 
         [Fact]

@@ -5,7 +5,8 @@ namespace Dorlezo.GameMath
     public class Rational
     {
         /// <summary>
-        /// The larger of numerator and denominator is kept below this; see Constrain.
+        /// The larger of numerator and denominator is kept below this where the value allows; see
+        /// Constrain.
         /// </summary>
         private const long MAX_SIZE = 922337203685477L;
         public static readonly Rational Zero = new Rational(0, 1);
@@ -38,14 +39,14 @@ namespace Dorlezo.GameMath
         /// <summary>
         /// Both parts are divided by the same integer, which keeps the ratio close. Example: max =
         /// 2 * MAX_SIZE gives quot 2, so both are halved. Truncation makes the value drift
-        /// slightly.
+        /// slightly. quot is at most the denominator's size, so the denominator never becomes 0.
         /// </summary>
         private void Constrain()
         {
-            long max = Math.Max(Numerator, Denominator);
+            long max = Math.Max(Math.Abs(Numerator), Math.Abs(Denominator));
             if (max >= MAX_SIZE)
             {
-                long quot = max / MAX_SIZE;
+                long quot = Math.Min(max / MAX_SIZE, Math.Max(Math.Abs(Denominator), 1));
                 Denominator /= quot;
                 Numerator /= quot;
             }
@@ -205,7 +206,7 @@ namespace Dorlezo.GameMath
 
         private static long getLCD(long a, long b)
         {
-            return a * b / getGCD(a, b);
+            return Math.Abs(a * b / getGCD(a, b));
         }
 
         public override string ToString() {
