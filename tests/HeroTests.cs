@@ -121,12 +121,17 @@ namespace Dorlezo.Tests
         public void A_killed_hero_loses_its_modifiers_until_update_revives_it()
         {
             Archer.unlock();
-            unlockAllAttributes();
+            Knight.unlock();
+            Knight.increaseLevel(49);
+            Knight.unlockAttribute();
+            Knight.unlockAttribute();
             int deaths = 0, revivals = 0;
             Knight.OnDeath.StrippedEvent += () => deaths++;
             Knight.OnRevive.StrippedEvent += () => revivals++;
 
             manager.killHero(Knight, TimeSpan.FromMinutes(23));
+            // The last attribute, unlocked while its hero is dead, takes effect at revival, once.
+            Knight.unlockAttribute();
             Assert.Equal(1, deaths);
             Assert.Equal(1f, Registry.GetValue<float>("heros.damage-multiplier").Value);
             Assert.Equal("47", Archer.DamagePerSecond.ToString());

@@ -30,7 +30,10 @@ namespace Dorlezo.Heros.Attributes
             Assert.False(State.Unlocked);
 
             State.Unlocked = true;
-            Apply();
+
+            // While the hero is dead, Revive applies it instead.
+            if(!State.Dead)
+                Apply();
         }
 
         public string Description
