@@ -8,6 +8,7 @@ namespace Dorlezo.Util
 
         private static readonly string[] PLURAL_SUFFIX_ES =  new[] { "s", "x", "z", "ch", "sh" };
         private static readonly string[] PLURAL_SUFFIX_IES = new[] { "y" };
+        private static readonly string[] PLURAL_SUFFIX_VOWEL_Y = new[] { "ay", "ey", "iy", "oy", "uy" };
 
         /// <summary>
         /// Any count other than 1, including 0 and negatives, gets the plural form.
@@ -24,9 +25,11 @@ namespace Dorlezo.Util
                 return pluralNoun;
             }
 
-            if (EndsWith(noun, PLURAL_SUFFIX_IES, StringComparison.CurrentCultureIgnoreCase))
+            if (EndsWith(noun, PLURAL_SUFFIX_IES, StringComparison.CurrentCultureIgnoreCase)
+                && !EndsWith(noun, PLURAL_SUFFIX_VOWEL_Y, StringComparison.CurrentCultureIgnoreCase))
             {
-                // Drops the final y before adding ies, so city becomes cities.
+                // Drops a final y after a consonant before adding ies, so city becomes cities and
+                // day becomes days.
                 var pluralNoun = noun.Remove(noun.Length - 1) + "ies";
                 return pluralNoun;
             }
