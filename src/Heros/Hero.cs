@@ -7,7 +7,6 @@ using Dorlezo.Heros;
 using Dorlezo.Heros.Attributes;
 using Dorlezo.Timing;
 using Dorlezo.Util;
-using Dorlezo.Heros;
 using Dorlezo.Util.Store;
 using Dorlezo.Code.Data;
 using Dorlezo.Event;
@@ -132,7 +131,7 @@ namespace Dorlezo.Heros {
 
         #endregion
 
-        #region AttributeHamdling
+        #region AttributeHandling
 
         public bool HasNextAttribute {
             // Guards NextAttribute, which indexes Attributes with no check of its own.
@@ -187,7 +186,7 @@ namespace Dorlezo.Heros {
             DamagePerSecond = IsUnlocked ? calculateDamagePerSecond(State.Level) : 0;
 
             float delta = 1f/Definition.AttacksPerSecond;
-            DamagePerAttack = (DamagePerSecond * delta ) ;
+            DamagePerAttack = DamagePerSecond * delta;
 
             // Cached values depend on level and multipliers, so they are dropped whenever damage
             // is recomputed.
@@ -223,7 +222,7 @@ namespace Dorlezo.Heros {
             var attrib_multiplier_component = Attributes
                 .Where(a => LevelRequiredForAttribute(a) < level || a.IsUnlocked)
                 .Select(a => a.Definition.DamageMultiplier)
-                .Zip((float)damageMultiplier)
+                .Zip(damageMultiplier)
                 .Aggregate((a, b) => a * b);
 
             var value =
@@ -233,12 +232,8 @@ namespace Dorlezo.Heros {
                     0.75
                 * attrib_multiplier_component;
 
-            BigInteger component2 = new BigInteger(value);
-
             // damageStart is a flat base added on top of the formula.
-            var result = (BigInteger)damageStart + component2;
-
-            return result;
+            return (BigInteger)damageStart + new BigInteger(value);
         }
 
         internal float CalculateTapDamageBump()
