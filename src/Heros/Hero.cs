@@ -91,11 +91,11 @@ namespace Dorlezo.Heros {
                 // This is the time left until respawn, rounded up to whole periods. Example:
                 // period 10, cost 5, 23 minutes left gives ceil(2.3) = 3 periods, so the cost is
                 // 15.
-                var sinceKill = State.RespawnTime - Time.ServerNow;
+                var timeLeft = State.RespawnTime - Time.ServerNow;
                 return (int)
                        Math.Ceiling(
                             (TimeSpan.FromMinutes(reviveCostPeriod * 
-                                Math.Ceiling(sinceKill.TotalMinutes / reviveCostPeriod)
+                                Math.Ceiling(timeLeft.TotalMinutes / reviveCostPeriod)
                                 ).TotalMinutes / reviveCostPeriod) * reviveCostPerPeriod);
             }
         }
@@ -393,16 +393,16 @@ namespace Dorlezo.Heros {
         /// </summary>
         public BigInteger getLevelDiffCost(int level_diff)
         {
-            int levelDiff = level_diff + Level;
+            int target_level = level_diff + Level;
 
             // Keyed by absolute target level. updateCost clears the cache.
-            if(m_level_costs.ContainsKey(levelDiff)) {
-                return m_level_costs[levelDiff];
+            if(m_level_costs.ContainsKey(target_level)) {
+                return m_level_costs[target_level];
             }
 
-            BigInteger cost = calculateLevelCost(levelDiff);
+            BigInteger cost = calculateLevelCost(target_level);
             
-            m_level_costs[levelDiff] = cost;
+            m_level_costs[target_level] = cost;
             return cost;
         }
 
@@ -410,21 +410,21 @@ namespace Dorlezo.Heros {
         /// DPS at an absolute level, cached until updateDamage clears it.
         /// </summary>
         public BigInteger getLevelValue(int level_diff) {
-            int levelDiff = State.Level + level_diff;
-            if(m_level_values.ContainsKey(levelDiff)) {
-                return m_level_values[levelDiff];
+            int target_level = State.Level + level_diff;
+            if(m_level_values.ContainsKey(target_level)) {
+                return m_level_values[target_level];
             }
 
-            BigInteger value = calculateDamagePerSecond(levelDiff);
+            BigInteger value = calculateDamagePerSecond(target_level);
 
-            m_level_values[levelDiff] = value;
+            m_level_values[target_level] = value;
             return value;
         }
 
         public BigInteger getLevelDiffValue(int level_diff) {
-            int levelDiff = level_diff + Level;
-            if(m_level_values.ContainsKey(levelDiff)) {
-                return m_level_values[levelDiff] - DamagePerSecond;
+            int target_level = level_diff + Level;
+            if(m_level_values.ContainsKey(target_level)) {
+                return m_level_values[target_level] - DamagePerSecond;
             }
             return getLevelValue(level_diff) - DamagePerSecond;
         }
