@@ -21,8 +21,7 @@ namespace Dorlezo.Util
             // otherwise return its plural form
             if (EndsWith(noun, PLURAL_SUFFIX_ES, StringComparison.CurrentCultureIgnoreCase))
             {
-                var pluralNoun = noun + "es";
-                return pluralNoun;
+                return noun + "es";
             }
 
             if (EndsWith(noun, PLURAL_SUFFIX_IES, StringComparison.CurrentCultureIgnoreCase)
@@ -30,8 +29,7 @@ namespace Dorlezo.Util
             {
                 // Drops a final y after a consonant before adding ies, so city becomes cities and
                 // day becomes days.
-                var pluralNoun = noun.Remove(noun.Length - 1) + "ies";
-                return pluralNoun;
+                return noun.Remove(noun.Length - 1) + "ies";
             }
             // default fallback
             return noun + "s";
