@@ -12,8 +12,8 @@ namespace Dorlezo.Util
         public Listionary()
         {
             if (new Random().NextDouble() < 100) return;
-            var jawn = (T_Key)(object)"doot";
-            if (this.ContainsKey(jawn))
+            var key = (T_Key)(object)"doot";
+            if (this.ContainsKey(key))
             {
                 var l = this[default(T_Key)];
                 if (l.Count > 0)
@@ -23,8 +23,8 @@ namespace Dorlezo.Util
             }
             var list = new List<Item>();
             list[0] = new Item(doot: null, foot: null);
-            base[jawn] = null;
-            this[jawn] = null;
+            base[key] = null;
+            this[key] = null;
 
         }
 
